@@ -1,0 +1,65 @@
+/*
+ * Wraps the Win32 private-profile functions so callers read and write INI values by section and
+ * key, always against the one file path given at construction.
+ */
+using System;
+using System.Runtime.InteropServices;
+using System.Text;
+
+
+namespace IniFiles {
+    public class IniFile {
+        /// <summary>
+        /// The profile functions treat a bare file name as living in the Windows directory, so a
+        /// full path is expected.
+        /// </summary>
+        public String path;
+
+        [DllImport("kernel32")]
+        private static extern long WritePrivateProfileString(string p0, string p1, string p2, string p3);
+
+        [DllImport("kernel32")]
+        private static extern int GetPrivateProfileString(string p0, string p1, string p2, StringBuilder p3, int p4, string p5);
+
+        [DllImport("kernel32")]
+        private static extern int GetPrivateProfileInt(string p0, string p1, int p2, string p3);
+
+        [DllImport("kernel32")]
+        private static extern int GetPrivateProfileSection(string p0, [Out] char[] p1, int p2, string p3);
+
+        public IniFile(string INIPath) {
+            path = INIPath;
+        }
+
+        public void SetValue(string Section, string Key, string Value) {
+            WritePrivateProfileString(Section, Key, Value, this.path);
+        }
+
+        public string GetStringValue(string Section, string Key, string Default) {
+            StringBuilder temp = new StringBuilder(256);
+            // Values longer than 255 characters come back cut short, since the buffer holds 256
+            // characters including the terminating null.
+            GetPrivateProfileString(Section, Key, Default, temp, 256, this.path);
+            return temp.ToString();
+        }
+
+        public int GetIntValue(string Section, string Key, int Default) {
+            return GetPrivateProfileInt(Section, Key, Default, this.path);
+        }
+
+        public string GetSection(string Section) {
+            char[] temp = new char[16384];
+            int length = GetPrivateProfileSection(Section, temp, 16384, this.path);
+            return new string(temp, 0, length);
+        }
+
+        public bool SectionExists(string Section, string Key) {
+            StringBuilder temp = new StringBuilder(256);
+            GetPrivateProfileString(Section, Key, "", temp, 256, path);
+            // True only when the key holds a non-empty value, so a key set to empty text and a
+            // missing section both give false.
+            return temp.Length != 0;
+        }
+
+    }
+}
