@@ -6,6 +6,11 @@ using System.Windows.Forms;
 
 namespace Startup {
     internal static class AppLauncher {
+        [System.STAThread]
+        static void Main() {
+            StartApplication();
+        }
+
         internal static void StartApplication() {
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
