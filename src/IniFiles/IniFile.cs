@@ -55,9 +55,9 @@ namespace IniFiles {
 
         public bool SectionExists(string Section, string Key) {
             StringBuilder temp = new StringBuilder(256);
-            GetPrivateProfileString(Section, Key, "", temp, 256, path);
-            // True only when the key holds a non-empty value, so a key set to empty text and a
-            // missing section both give false.
+            GetPrivateProfileString(Section, null, "", temp, 256, path);
+            // A null key asks for the section's key names, so this is true when the section holds
+            // at least one key; a missing or empty section gives false. Key is not used.
             return temp.Length != 0;
         }
 

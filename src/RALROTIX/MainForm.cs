@@ -114,8 +114,8 @@ namespace RALROTIX
         /// </summary>
         Models model;
         /// <summary>
-        /// airplanesFolder plus the model subfolder and a trailing separator; aircraft.cfg,
-        /// data.ini and scasim.cfg are all read from here.
+        /// airplanesFolder plus the model's package folder (GetModelFolder) and a trailing
+        /// separator; aircraft.cfg, data.ini and scasim.cfg are all read from here.
         /// </summary>
         string modelFolder;
         /// <summary>
@@ -1064,14 +1064,13 @@ namespace RALROTIX
         {
             model = (Models)comboBoxModel.SelectedIndex;
 
-            // Starts from airplanesFolder, so SetSimVersion must already have run; the switch
-            // appends the model subfolder.
-            modelFolder = airplanesFolder;
+            // Starts from airplanesFolder, so SetSimVersion must already have run; the model's
+            // package folder, as GetModelFolder names it, follows.
+            modelFolder = airplanesFolder + GetModelFolder(model);
 
             switch (model)
             {
                 case Models.RJ70:
-                    modelFolder += @"Model - RJ70";
                     pictureBoxAircraft.Image = global::RALROTIX.Properties.Resources.RJ_70;
                     fuelMaximum = 10;
                     paxMaximum = 60;
@@ -1079,7 +1078,6 @@ namespace RALROTIX
                     bagsMaximum = 2700;
                     break;
                 case Models.RJ85:
-                    modelFolder += @"Model - RJ85";
                     pictureBoxAircraft.Image = global::RALROTIX.Properties.Resources.RJ_85;
                     fuelMaximum = 20;
                     paxMaximum = 65;
@@ -1087,7 +1085,6 @@ namespace RALROTIX
                     bagsMaximum = 3350;
                     break;
                 case Models.RJ100:
-                    modelFolder += @"Model - RJ100";
                     pictureBoxAircraft.Image = global::RALROTIX.Properties.Resources.RJ_100;
                     fuelMaximum = 30;
                     paxMaximum = 70;
@@ -1095,7 +1092,6 @@ namespace RALROTIX
                     bagsMaximum = 4511;
                     break;
                 case Models.BAe100:
-                    modelFolder += @"Model - BAE146-100";
                     pictureBoxAircraft.Image = global::RALROTIX.Properties.Resources._146_100;
                     fuelMaximum = 10;
                     paxMaximum = 60;
@@ -1103,7 +1099,6 @@ namespace RALROTIX
                     bagsMaximum = 2700;
                     break;
                 case Models.BAe200:
-                    modelFolder += @"Model - BAE146-200";
                     pictureBoxAircraft.Image = global::RALROTIX.Properties.Resources._146_200;
                     fuelMaximum = 20;
                     paxMaximum = 65;
@@ -1111,7 +1106,6 @@ namespace RALROTIX
                     bagsMaximum = 3350;
                     break;
                 case Models.BAe300:
-                    modelFolder += @"Model - BAE146-300";
                     pictureBoxAircraft.Image = global::RALROTIX.Properties.Resources._146_300;
                     fuelMaximum = 30;
                     paxMaximum = 70;
@@ -1590,8 +1584,8 @@ namespace RALROTIX
         }
 
         /// <summary>
-        /// Reverse mapping used in the wrong-model message; BAe300 yields the 146-300QT folder
-        /// name, which GetModelFromFolder maps back to BAe300.
+        /// Reverse mapping used for modelFolder and in the wrong-model message; BAe300 yields the
+        /// 146-300QT folder name, which GetModelFromFolder maps back to BAe300.
         /// </summary>
         private string GetModelFolder(Models aircraftModel)
         {
