@@ -43,9 +43,9 @@ namespace RALROTIX
             // 
             // labelFuelWeight
             // 
+            this.labelFuelWeight.AutoSize = true;
             this.labelFuelWeight.Location = new System.Drawing.Point(12, 14);
             this.labelFuelWeight.Name = "labelFuelWeight";
-            this.labelFuelWeight.Size = new System.Drawing.Size(110, 13);
             this.labelFuelWeight.Text = "Fuel Mass";
             // 
             // numericFuelWeight
@@ -58,9 +58,9 @@ namespace RALROTIX
             // 
             // labelOtherWeight
             // 
+            this.labelOtherWeight.AutoSize = true;
             this.labelOtherWeight.Location = new System.Drawing.Point(12, 40);
             this.labelOtherWeight.Name = "labelOtherWeight";
-            this.labelOtherWeight.Size = new System.Drawing.Size(110, 13);
             this.labelOtherWeight.Text = "Other Mass";
             // 
             // numericOtherWeight
@@ -73,9 +73,9 @@ namespace RALROTIX
             // 
             // labelPayloadWeight
             // 
+            this.labelPayloadWeight.AutoSize = true;
             this.labelPayloadWeight.Location = new System.Drawing.Point(12, 66);
             this.labelPayloadWeight.Name = "labelPayloadWeight";
-            this.labelPayloadWeight.Size = new System.Drawing.Size(110, 13);
             this.labelPayloadWeight.Text = "Payload Mass";
             // 
             // numericPayloadWeight
