@@ -1429,9 +1429,9 @@ namespace RALROTIX
                 string section = @"fltsim." + index.ToString();
 
                 IniFile QwlIni = new IniFile(modelFolder + @"aircraft.cfg");
-                // The thumbnail path is modelFolder\SimObjects\<texture>\thumbnail.jpg, with the
-                // texture read from that section.
-                string thumbnail = Path.Combine(modelFolder, @"SimObjects" + Path.DirectorySeparatorChar + QwlIni.GetStringValue(section, "texture", "") + Path.DirectorySeparatorChar + @"thumbnail.jpg");
+                // The thumbnail path is modelFolder\<texture>\thumbnail.jpg, where InstallLiveryPackage
+                // extracts the package, with the texture read from that section.
+                string thumbnail = Path.Combine(modelFolder, QwlIni.GetStringValue(section, "texture", "") + Path.DirectorySeparatorChar + @"thumbnail.jpg");
 
                 if (System.IO.File.Exists(thumbnail))
                 {
@@ -1480,8 +1480,8 @@ namespace RALROTIX
                 {
                     IniFile QwlIni = new IniFile(modelFolder + @"aircraft.cfg");
 
-                    // Same location the thumbnail is read from: modelFolder\SimObjects\<texture>.
-                    string folder = Path.Combine(modelFolder, @"SimObjects" + Path.DirectorySeparatorChar + QwlIni.GetStringValue(section, "texture", ""));
+                    // Same location the thumbnail is read from: modelFolder\<texture>.
+                    string folder = Path.Combine(modelFolder, QwlIni.GetStringValue(section, "texture", ""));
 
                     // When the folder is already gone, only the section is removed.
                     if (System.IO.Directory.Exists(folder))
