@@ -24,12 +24,13 @@ namespace RALROTIX.Tests
         const string Fs9Key = @"SOFTWARE\Aerosoft\Fslabs\Airbus_Systems\BAe_146_AI";
         const string FsxKey = @"Software\FSLabs\Airbus_Systems\BAe_146";
 
+        readonly string[] previous;
         public readonly string Root = Path.Combine(Path.GetTempPath(), "ralrotix-test-" + Guid.NewGuid().ToString("N"));
         public string Fs9 => Path.Combine(Root, "FS9", "SimObjects", "Airplanes", "FStoDes_BAE_146-300");
         public string Fsx => Path.Combine(Root, "FSX", "SimObjects", "Airplanes", "FStoDes_BAE_146-300", "SimObjects");
 
         /// <summary>
-        /// Both installs, registered. Package i of FS9 holds fuel 210 * (3 + i) + 17, pax
+        /// Both installs, registered until Dispose puts back what was there. Package i of FS9 holds fuel 210 * (3 + i) + 17, pax
         /// 210 * (20 + i), cargo 1000 + i and bags 500 + i; FSX holds other loads and limits.
         /// </summary>
         public Sim()
@@ -39,6 +40,7 @@ namespace RALROTIX.Tests
                 Package(Path.Combine(Fs9, Packages[i]), "FS9", 210 * (3 + i) + 17, 210 * (20 + i), 1000 + i, 500 + i, 16317, 31000, "TRUE");
                 Package(Path.Combine(Fsx, Packages[i]), "FSX", 210 * (1 + i), 210 * (30 + i), 1500 + i, 800 + i, 17000, 37000, "FALSE");
             }
+            previous = new[] { Get(Registry.LocalMachine, Fs9Key, "sim_folder_path"), Get(Registry.CurrentUser, FsxKey, "SimPath") };
             Register(Path.Combine(Root, "FS9"), Path.Combine(Root, "FSX"));
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Root, "config"));
         }
@@ -63,6 +65,12 @@ namespace RALROTIX.Tests
             Set(Registry.CurrentUser, FsxKey, "SimPath", fsxRoot);
         }
 
+        static string Get(RegistryKey hive, string key, string name)
+        {
+            using (RegistryKey k = hive.OpenSubKey(key))
+                return (string)k?.GetValue(name);
+        }
+
         static void Set(RegistryKey hive, string key, string name, string value)
         {
             if (value == null)
@@ -81,6 +89,7 @@ namespace RALROTIX.Tests
             foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
                 f.Dispose();
             Directory.Delete(Root, true);
+            Register(previous[0], previous[1]);
         }
     }
 
