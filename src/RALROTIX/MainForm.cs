@@ -460,7 +460,7 @@ namespace RALROTIX
             this.labelCargoWeight.Name = "labelCargoWeight";
             this.labelCargoWeight.Size = new System.Drawing.Size(79, 13);
             this.labelCargoWeight.TabIndex = 38;
-            this.labelCargoWeight.Text = "Cargo Mass:";
+            this.labelCargoWeight.Text = "Pax Mass:";
             // 
             // valueCarryonWeight
             // 
@@ -478,7 +478,7 @@ namespace RALROTIX
             this.labelCarryonWeight.Name = "labelCarryonWeight";
             this.labelCarryonWeight.Size = new System.Drawing.Size(62, 13);
             this.labelCarryonWeight.TabIndex = 40;
-            this.labelCarryonWeight.Text = "Carryon:";
+            this.labelCarryonWeight.Text = "Cargo Mass:";
             // 
             // valuePaxWeight
             // 
@@ -496,7 +496,7 @@ namespace RALROTIX
             this.labelPaxWeight.Name = "labelPaxWeight";
             this.labelPaxWeight.Size = new System.Drawing.Size(51, 13);
             this.labelPaxWeight.TabIndex = 42;
-            this.labelPaxWeight.Text = "Pax Mass:";
+            this.labelPaxWeight.Text = "Carryon:";
             // 
             // valueZFW
             // 
@@ -1006,7 +1006,7 @@ namespace RALROTIX
         /// <summary>
         /// Uses the button text as the current state and swaps to the other install. SelectModel
         /// must run after SetSimVersion because it rebuilds modelFolder from the new
-        /// airplanesFolder and reloads data.ini.
+        /// airplanesFolder and reloads data.ini; the livery list is then read from the new folder.
         /// </summary>
         private void buttonFSVersion_Click(object sender, EventArgs e)
         {
@@ -1024,6 +1024,7 @@ namespace RALROTIX
                 SelectModel();
                 LoadDataIni();
             }
+            LoadLiveries();
         }
 
         /// <summary>
