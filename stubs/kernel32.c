@@ -113,7 +113,7 @@ int GetPrivateProfileString(const char *app, const char *key, const char *def, c
         if (!in || !key_of(&ini.lines[i], &kb, &ke, &vb, &ve)) continue;
         if (key == NULL) {
             if (n + (ke - kb) + 2 > size) {   /* cut to fit, as Windows does */
-                if (size >= 2) memcpy(buf + n, kb, size - 2 - n);
+                if (size - 2 > n) memcpy(buf + n, kb, size - 2 - n);
                 n = size < 2 ? 0 : size - 2;
                 break;
             }

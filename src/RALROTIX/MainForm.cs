@@ -1430,8 +1430,8 @@ namespace RALROTIX
                 string section = @"fltsim." + index.ToString();
 
                 IniFile QwlIni = new IniFile(modelFolder + @"aircraft.cfg");
-                // The thumbnail path is modelFolder\<texture>\thumbnail.jpg, where InstallLiveryPackage
-                // extracts the package, with the texture read from that section.
+                // The thumbnail path is modelFolder\<texture>\thumbnail.jpg, the folder that
+                // InstallLiveryPackage extracts to, with the texture read from that section.
                 string thumbnail = Path.Combine(modelFolder, QwlIni.GetStringValue(section, "texture", "") + Path.DirectorySeparatorChar + @"thumbnail.jpg");
 
                 if (System.IO.File.Exists(thumbnail))
