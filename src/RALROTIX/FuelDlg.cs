@@ -157,14 +157,14 @@ namespace RALROTIX
         }
 
         /// <summary>
-        /// Pounds to the display unit, as MainForm.FormatMass shows them: KG is pounds times 0.454,
-        /// truncated.
+        /// Pounds to the display unit: KG is pounds times 0.454, rounded, so that a value entered in
+        /// KG reads back the same and an untouched field writes back what it read.
         /// </summary>
         private int ConvertMass(int mass)
         {
             if (units == Units.KG)
             {
-                return (int)((double)mass * 0.454);
+                return (int)Math.Round((double)mass * 0.454);
             }
             return mass;
         }

@@ -39,23 +39,23 @@ namespace RALROTIX.Tests
         public void InKgTheEditorShowsKilogramsAndWritesPounds()
         {
             Directory.CreateDirectory(Path.GetDirectoryName(sim.EditorFile));
-            File.WriteAllText(sim.EditorFile, "[FuelEditor]\r\nFuelWeight=1001\r\n");
+            File.WriteAllText(sim.EditorFile, "[FuelEditor]\r\nFuelWeight=220\r\n");
             form = UI.Open();
             form.Get<ComboBox>("comboBoxMassUnits").SelectedIndex = 1;
             decimal shownFuel = -1, shownOther = -1;
 
             Edit("buttonOK", (fuel, other, payload) => { shownFuel = fuel.Value; shownOther = other.Value; other.Value = 227; });
 
-            Assert.Equal(454, shownFuel);
+            Assert.Equal(100, shownFuel);
             Assert.Equal(0, shownOther);
             string ini = File.ReadAllText(sim.EditorFile);
-            Assert.Contains("FuelWeight=1000", ini);
+            Assert.Contains("FuelWeight=220", ini);
             Assert.Contains("OtherWeight=500", ini);
             Assert.Contains("PayloadWeight=0", ini);
-            Assert.Equal("681", form.Text("valueUsableFuel"));
+            Assert.Equal("326", form.Text("valueUsableFuel"));
             form.Get<ComboBox>("comboBoxMassUnits").SelectedIndex = 0;
-            Assert.Equal("1500", form.Text("valueUsableFuel"));
-            Assert.Equal("24147", form.Text("valueZFW"));
+            Assert.Equal("720", form.Text("valueUsableFuel"));
+            Assert.Equal("23367", form.Text("valueZFW"));
         }
 
         [Fact]
