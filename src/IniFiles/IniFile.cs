@@ -36,10 +36,12 @@ namespace IniFiles {
         }
 
         public string GetStringValue(string Section, string Key, string Default) {
-            StringBuilder temp = new StringBuilder(256);
-            // Values longer than 255 characters come back cut short, since the buffer holds 256
-            // characters including the terminating null.
-            GetPrivateProfileString(Section, Key, Default, temp, 256, this.path);
+            int size = 256;
+            StringBuilder temp = new StringBuilder(size);
+            // A value that fills the buffer, terminating null aside, may have been cut short, so
+            // it is read again into a buffer twice the size.
+            while (GetPrivateProfileString(Section, Key, Default, temp, size, this.path) == size - 1)
+                temp = new StringBuilder(size *= 2);
             return temp.ToString();
         }
 

@@ -40,7 +40,6 @@ namespace RALROTIX {
         public void ReadFromIni(IniFiles.IniFile ini, int idx) {
             index = idx;
             String section = "fltsim." + index.ToString();
-            // Each value is at most 255 characters because of IniFile's 256-character buffer.
             title = ini.GetStringValue(section, "title", "");
             sim = ini.GetStringValue(section, "sim", "");
             model = ini.GetStringValue(section, "model", "");

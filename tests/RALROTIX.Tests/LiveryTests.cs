@@ -138,6 +138,8 @@ namespace RALROTIX.Tests
             string package = Package("NewTex");
             Install(package);
             form.Call("LoadLiveries");
+            string description = new string('d', 300);
+            new IniFile(Cfg).SetValue("fltsim.2", "description", description);
 
             Select("FS9 Demo Air QW_Dispatch_RJ70");
             var seen = UI.Answering(DialogResult.Yes, () => form.Call("buttonRemove_Click"));
@@ -147,6 +149,7 @@ namespace RALROTIX.Tests
             Assert.Equal("FSLABS FS9 QW_Dispatch_RJ70", Value(0, "title"));
             Assert.Equal("Test Air NewTex", Value(1, "title"));
             Assert.Equal("NewTex", Value(1, "texture"));
+            Assert.Equal(description, Value(1, "description"));
             Assert.False(new IniFile(Cfg).SectionExists("fltsim.2", null));
             Assert.Equal(new[] { "FSLABS FS9 QW_Dispatch_RJ70", "Test Air NewTex" }, Liveries);
 
