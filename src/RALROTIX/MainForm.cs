@@ -1006,7 +1006,8 @@ namespace RALROTIX
         /// <summary>
         /// Uses the button text as the current state and swaps to the other install. SelectModel
         /// must run after SetSimVersion because it rebuilds modelFolder from the new
-        /// airplanesFolder and reloads data.ini; the livery list is then read from the new folder.
+        /// airplanesFolder and reloads data.ini; the livery list and the engine option are then
+        /// read from the new folder.
         /// </summary>
         private void buttonFSVersion_Click(object sender, EventArgs e)
         {
@@ -1025,6 +1026,7 @@ namespace RALROTIX
                 LoadDataIni();
             }
             LoadLiveries();
+            LoadEngineOption();
         }
 
         /// <summary>

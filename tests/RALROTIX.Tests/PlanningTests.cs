@@ -30,12 +30,14 @@ namespace RALROTIX.Tests
             Assert.Equal("FSX", form.Text("buttonFSVersion"));
             Assert.Equal(new[] { "17000", "210", "6300", "1500", "800", "25810", "37000" }, Shown);
             Assert.Equal(new[] { "FSLABS FSX QW_Dispatch_RJ70", "FSX Demo Air QW_Dispatch_RJ70" }, Liveries);
+            Assert.True(form.Get<RadioButton>("radioButtonReverse").Checked);
 
             form.Call("buttonFSVersion_Click");
 
             Assert.Equal("FS9", form.Text("buttonFSVersion"));
             Assert.Equal("22647", form.Text("valueZFW"));
             Assert.Equal(new[] { "FS9 Demo Air QW_Dispatch_RJ70", "FSLABS FS9 QW_Dispatch_RJ70" }, Liveries);
+            Assert.True(form.Get<RadioButton>("radioButtonForward").Checked);
         }
 
         [Fact]
