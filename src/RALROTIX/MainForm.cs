@@ -1742,8 +1742,8 @@ namespace RALROTIX
         /// <summary>
         /// Writes the chosen reversable_thrust value into every fltsim section of each of the six
         /// package folders that exist under airplanesFolder. Folder names containing 'RJ' get the
-        /// single flag and the others get 'False:' plus four flags, so the 146-100QT-200-85 folder,
-        /// which lacks 'RJ', gets the four-flag form.
+        /// single flag and the others get the form an install writes for the folder's model:
+        /// 'False:' plus four flags, or five flags for the 146-300QT folder.
         /// </summary>
         private void radioButtonThrust_CheckedChanged(object sender, EventArgs e)
         {
@@ -1783,7 +1783,7 @@ namespace RALROTIX
                                 }
                                 else
                                 {
-                                    aCfg.SetValue(s, @"reversable_thrust",@"False:True,True,True,True");
+                                    aCfg.SetValue(s, @"reversable_thrust", GetReversableThrust(GetModelFromFolder(Path.GetFileName(folder)), true));
                                 }
                             }
                             else
@@ -1794,7 +1794,7 @@ namespace RALROTIX
                                 }
                                 else
                                 {
-                                    aCfg.SetValue(s, @"reversable_thrust",@"False:False,False,False,False");
+                                    aCfg.SetValue(s, @"reversable_thrust", GetReversableThrust(GetModelFromFolder(Path.GetFileName(folder)), false));
                                 }
                             }
                             

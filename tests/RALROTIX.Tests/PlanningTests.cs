@@ -166,8 +166,8 @@ namespace RALROTIX.Tests
         public void EngineOptionRewritesTheThrustFlagsOfEveryPackageButTheStartRewritesNothing()
         {
             File.WriteAllText(Path.Combine(sim.Fs9, "QW_Dispatch_RJ70", "scasim.cfg"), "[CASIM]\r\nXENGAZIMUTH_PRESENT=false\r\n");
-            Directory.Delete(Path.Combine(sim.Fs9, "QW_Dispatch_146-300QT"), true);
-            string[] packages = Sim.Packages.Take(5).ToArray();
+            Directory.Delete(Path.Combine(sim.Fs9, "QW_Dispatch_146-200QT-300"), true);
+            string[] packages = Sim.Packages.Where(p => p != "QW_Dispatch_146-200QT-300").ToArray();
             string[] Cfgs() => packages.Select(p => File.ReadAllText(Path.Combine(sim.Fs9, p, "aircraft.cfg"))).ToArray();
             string[] before = Cfgs();
 
@@ -184,11 +184,11 @@ namespace RALROTIX.Tests
                 foreach (string p in packages)
                 {
                     IniFile cfg = new IniFile(Path.Combine(sim.Fs9, p, "aircraft.cfg"));
-                    Assert.All(new[] { 0, 1 }, i => Assert.Equal(p.Contains("RJ") ? rj : others, cfg.GetStringValue("fltsim." + i, "reversable_thrust", "")));
+                    Assert.All(new[] { 0, 1 }, i => Assert.Equal(p.Contains("RJ") ? rj : p.EndsWith("300QT") ? others + "," + rj : others, cfg.GetStringValue("fltsim." + i, "reversable_thrust", "")));
                     Assert.False(cfg.SectionExists("fltsim.2", null));
                 }
             }
-            Assert.False(Directory.Exists(Path.Combine(sim.Fs9, "QW_Dispatch_146-300QT")));
+            Assert.False(Directory.Exists(Path.Combine(sim.Fs9, "QW_Dispatch_146-200QT-300")));
         }
     }
 }
