@@ -1211,6 +1211,7 @@ namespace RALROTIX
         private bool InstallLiveryPackage(string fn)
         {
             // returns true on success, false on failure
+            ZipFile zip = null;
             try
             {
                 // Create temp folder and extract livery package metadata file into it.
@@ -1223,7 +1224,7 @@ namespace RALROTIX
                 }
                 System.IO.Directory.CreateDirectory(tf);
                 tf += Path.DirectorySeparatorChar;
-                ZipFile zip = new ZipFile(fn);
+                zip = new ZipFile(fn);
                 // Extracts only the .ini entries here; the rest of the archive is not written
                 // until every check has passed.
                 zip.ExtractSelectedEntries(@"*.ini", "", tf);
@@ -1381,6 +1382,14 @@ namespace RALROTIX
                 MessageBox.Show("Unsuccessful livery installation. " + Environment.NewLine + ex.Message, @"Installation Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 // failed
                 return false;
+            }
+            finally
+            {
+                // The archive holds the package file open until it is disposed.
+                if (zip != null)
+                {
+                    zip.Dispose();
+                }
             }
         }
 
