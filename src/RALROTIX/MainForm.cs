@@ -1852,14 +1852,15 @@ namespace RALROTIX
             maxZfw = Convert.ToInt32(Convert.ToSingle(values[0].Trim()));
             valueMaxZFW.Text = FormatMass(maxZfw);
 
-            // TrackBar.Value throws ArgumentOutOfRangeException outside 0 to Maximum. Fuel and pax
-            // are turned back into 210-pound steps by integer division, so 4337 lbs gives step 20.
+            // TrackBar.Value throws ArgumentOutOfRangeException outside 0 to Maximum, so a load
+            // above the model's maximum is placed at the maximum. Fuel and pax are turned back
+            // into 210-pound steps by integer division, so 4337 lbs gives step 20.
             try
             {
-                trackBarFuel.Value = fuelWeight / 210;
-                trackBarPax.Value = paxWeight / 210;
-                trackBarCargo.Value = cargoWeight;
-                trackBarBags.Value = bagsWeight;
+                trackBarFuel.Value = Math.Min(fuelWeight / 210, trackBarFuel.Maximum);
+                trackBarPax.Value = Math.Min(paxWeight / 210, trackBarPax.Maximum);
+                trackBarCargo.Value = Math.Min(cargoWeight, trackBarCargo.Maximum);
+                trackBarBags.Value = Math.Min(bagsWeight, trackBarBags.Maximum);
             }
             catch(Exception)
             {
