@@ -16,16 +16,16 @@ namespace IniFiles {
         public String path;
 
         [DllImport("kernel32")]
-        private static extern long WritePrivateProfileString(string p0, string p1, string p2, string p3);
+        private static extern long WritePrivateProfileString(string section, string key, string value, string filePath);
 
         [DllImport("kernel32")]
-        private static extern int GetPrivateProfileString(string p0, string p1, string p2, StringBuilder p3, int p4, string p5);
+        private static extern int GetPrivateProfileString(string section, string key, string defaultValue, StringBuilder returnedString, int size, string filePath);
 
         [DllImport("kernel32")]
-        private static extern int GetPrivateProfileInt(string p0, string p1, int p2, string p3);
+        private static extern int GetPrivateProfileInt(string section, string key, int defaultValue, string filePath);
 
         [DllImport("kernel32")]
-        private static extern int GetPrivateProfileSection(string p0, [Out] char[] p1, int p2, string p3);
+        private static extern int GetPrivateProfileSection(string section, [Out] char[] returnedString, int size, string filePath);
 
         public IniFile(string INIPath) {
             path = INIPath;
