@@ -58,12 +58,12 @@ namespace RALROTIX
         private System.Windows.Forms.Label valueOEW;
         private System.Windows.Forms.Label valueFuelWeight;
         private System.Windows.Forms.Label labelFuelWeight;
+        private System.Windows.Forms.Label valuePaxWeight;
+        private System.Windows.Forms.Label labelPaxWeight;
         private System.Windows.Forms.Label valueCargoWeight;
         private System.Windows.Forms.Label labelCargoWeight;
         private System.Windows.Forms.Label valueCarryonWeight;
         private System.Windows.Forms.Label labelCarryonWeight;
-        private System.Windows.Forms.Label valuePaxWeight;
-        private System.Windows.Forms.Label labelPaxWeight;
         private System.Windows.Forms.Label valueZFW;
         private System.Windows.Forms.Label labelZFW;
         private System.Windows.Forms.Label valueMaxZFW;
@@ -205,12 +205,12 @@ namespace RALROTIX
             this.valueOEW = new System.Windows.Forms.Label();
             this.valueFuelWeight = new System.Windows.Forms.Label();
             this.labelFuelWeight = new System.Windows.Forms.Label();
+            this.valuePaxWeight = new System.Windows.Forms.Label();
+            this.labelPaxWeight = new System.Windows.Forms.Label();
             this.valueCargoWeight = new System.Windows.Forms.Label();
             this.labelCargoWeight = new System.Windows.Forms.Label();
             this.valueCarryonWeight = new System.Windows.Forms.Label();
             this.labelCarryonWeight = new System.Windows.Forms.Label();
-            this.valuePaxWeight = new System.Windows.Forms.Label();
-            this.labelPaxWeight = new System.Windows.Forms.Label();
             this.valueZFW = new System.Windows.Forms.Label();
             this.labelZFW = new System.Windows.Forms.Label();
             this.valueMaxZFW = new System.Windows.Forms.Label();
@@ -444,59 +444,59 @@ namespace RALROTIX
             this.labelFuelWeight.TabIndex = 36;
             this.labelFuelWeight.Text = "Fuel Mass:";
             // 
-            // valueCargoWeight
-            // 
-            this.valueCargoWeight.Location = new System.Drawing.Point(737, 393);
-            this.valueCargoWeight.Name = "valueCargoWeight";
-            this.valueCargoWeight.Size = new System.Drawing.Size(85, 32);
-            this.valueCargoWeight.TabIndex = 39;
-            this.valueCargoWeight.Text = "0";
-            this.valueCargoWeight.TextAlign = System.Drawing.ContentAlignment.TopRight;
-            // 
-            // labelCargoWeight
-            // 
-            this.labelCargoWeight.AutoSize = true;
-            this.labelCargoWeight.Location = new System.Drawing.Point(654, 393);
-            this.labelCargoWeight.Name = "labelCargoWeight";
-            this.labelCargoWeight.Size = new System.Drawing.Size(79, 13);
-            this.labelCargoWeight.TabIndex = 38;
-            this.labelCargoWeight.Text = "Pax Mass:";
-            // 
-            // valueCarryonWeight
-            // 
-            this.valueCarryonWeight.Location = new System.Drawing.Point(737, 418);
-            this.valueCarryonWeight.Name = "valueCarryonWeight";
-            this.valueCarryonWeight.Size = new System.Drawing.Size(85, 32);
-            this.valueCarryonWeight.TabIndex = 41;
-            this.valueCarryonWeight.Text = "0";
-            this.valueCarryonWeight.TextAlign = System.Drawing.ContentAlignment.TopRight;
-            // 
-            // labelCarryonWeight
-            // 
-            this.labelCarryonWeight.AutoSize = true;
-            this.labelCarryonWeight.Location = new System.Drawing.Point(654, 418);
-            this.labelCarryonWeight.Name = "labelCarryonWeight";
-            this.labelCarryonWeight.Size = new System.Drawing.Size(62, 13);
-            this.labelCarryonWeight.TabIndex = 40;
-            this.labelCarryonWeight.Text = "Cargo Mass:";
-            // 
             // valuePaxWeight
             // 
-            this.valuePaxWeight.Location = new System.Drawing.Point(737, 443);
+            this.valuePaxWeight.Location = new System.Drawing.Point(737, 393);
             this.valuePaxWeight.Name = "valuePaxWeight";
             this.valuePaxWeight.Size = new System.Drawing.Size(85, 32);
-            this.valuePaxWeight.TabIndex = 43;
+            this.valuePaxWeight.TabIndex = 39;
             this.valuePaxWeight.Text = "0";
             this.valuePaxWeight.TextAlign = System.Drawing.ContentAlignment.TopRight;
             // 
             // labelPaxWeight
             // 
             this.labelPaxWeight.AutoSize = true;
-            this.labelPaxWeight.Location = new System.Drawing.Point(654, 443);
+            this.labelPaxWeight.Location = new System.Drawing.Point(654, 393);
             this.labelPaxWeight.Name = "labelPaxWeight";
-            this.labelPaxWeight.Size = new System.Drawing.Size(51, 13);
-            this.labelPaxWeight.TabIndex = 42;
-            this.labelPaxWeight.Text = "Carryon:";
+            this.labelPaxWeight.Size = new System.Drawing.Size(79, 13);
+            this.labelPaxWeight.TabIndex = 38;
+            this.labelPaxWeight.Text = "Pax Mass:";
+            // 
+            // valueCargoWeight
+            // 
+            this.valueCargoWeight.Location = new System.Drawing.Point(737, 418);
+            this.valueCargoWeight.Name = "valueCargoWeight";
+            this.valueCargoWeight.Size = new System.Drawing.Size(85, 32);
+            this.valueCargoWeight.TabIndex = 41;
+            this.valueCargoWeight.Text = "0";
+            this.valueCargoWeight.TextAlign = System.Drawing.ContentAlignment.TopRight;
+            // 
+            // labelCargoWeight
+            // 
+            this.labelCargoWeight.AutoSize = true;
+            this.labelCargoWeight.Location = new System.Drawing.Point(654, 418);
+            this.labelCargoWeight.Name = "labelCargoWeight";
+            this.labelCargoWeight.Size = new System.Drawing.Size(62, 13);
+            this.labelCargoWeight.TabIndex = 40;
+            this.labelCargoWeight.Text = "Cargo Mass:";
+            // 
+            // valueCarryonWeight
+            // 
+            this.valueCarryonWeight.Location = new System.Drawing.Point(737, 443);
+            this.valueCarryonWeight.Name = "valueCarryonWeight";
+            this.valueCarryonWeight.Size = new System.Drawing.Size(85, 32);
+            this.valueCarryonWeight.TabIndex = 43;
+            this.valueCarryonWeight.Text = "0";
+            this.valueCarryonWeight.TextAlign = System.Drawing.ContentAlignment.TopRight;
+            // 
+            // labelCarryonWeight
+            // 
+            this.labelCarryonWeight.AutoSize = true;
+            this.labelCarryonWeight.Location = new System.Drawing.Point(654, 443);
+            this.labelCarryonWeight.Name = "labelCarryonWeight";
+            this.labelCarryonWeight.Size = new System.Drawing.Size(51, 13);
+            this.labelCarryonWeight.TabIndex = 42;
+            this.labelCarryonWeight.Text = "Carryon:";
             // 
             // valueZFW
             // 
@@ -832,12 +832,12 @@ namespace RALROTIX
             this.Controls.Add(this.buttonSaveDefaults);
             this.Controls.Add(this.labelMaxZFW);
             this.Controls.Add(this.labelZFW);
-            this.Controls.Add(this.valuePaxWeight);
-            this.Controls.Add(this.labelPaxWeight);
             this.Controls.Add(this.valueCarryonWeight);
             this.Controls.Add(this.labelCarryonWeight);
             this.Controls.Add(this.valueCargoWeight);
             this.Controls.Add(this.labelCargoWeight);
+            this.Controls.Add(this.valuePaxWeight);
+            this.Controls.Add(this.labelPaxWeight);
             this.Controls.Add(this.valueFuelWeight);
             this.Controls.Add(this.labelFuelWeight);
             this.Controls.Add(this.valueOEW);
@@ -1832,15 +1832,15 @@ namespace RALROTIX
 
             values = ini.GetStringValue(@"FUEL", "SASIM_def", "0,0,8306,0,4537,750,0").Split(',', '\t');
             paxWeight = Convert.ToInt32(values[0].Trim());
-            valueCargoWeight.Text = FormatMass(paxWeight);
+            valuePaxWeight.Text = FormatMass(paxWeight);
 
             values = ini.GetStringValue(@"FUEL", "YASIM_def", "0,0,8306,0,4537,750,0").Split(',', '\t');
             cargoWeight = Convert.ToInt32(values[0].Trim());
-            valueCarryonWeight.Text = FormatMass(cargoWeight);
+            valueCargoWeight.Text = FormatMass(cargoWeight);
 
             values = ini.GetStringValue(@"FUEL", "HOLD_def", "0,0,8306,0,4537,750,0").Split(',', '\t');
             bagsWeight = Convert.ToInt32(values[0].Trim());
-            valuePaxWeight.Text = FormatMass(bagsWeight);
+            valueCarryonWeight.Text = FormatMass(bagsWeight);
 
             values = ini.GetStringValue(@"WEIGHTS", "OEW", "16317").Split(',', '\t');
             // Parsed through float so decimal limits are accepted; Convert.ToInt32 then rounds to
@@ -1923,7 +1923,7 @@ namespace RALROTIX
         private void trackBarPax_Scroll(object sender, EventArgs e)
         {
             paxWeight = trackBarPax.Value * 210;
-            valueCargoWeight.Text = FormatMass(paxWeight);
+            valuePaxWeight.Text = FormatMass(paxWeight);
 
             progressBarPax.Value = (int)((double)trackBarPax.Value / (double)trackBarPax.Maximum * 100.0);
             labelPax.Text = @"Pax (" + trackBarPax.Value.ToString();
@@ -1939,7 +1939,7 @@ namespace RALROTIX
         private void trackBarCargo_Scroll(object sender, EventArgs e)
         {
             cargoWeight = trackBarCargo.Value;
-            valueCarryonWeight.Text = FormatMass(cargoWeight);
+            valueCargoWeight.Text = FormatMass(cargoWeight);
 
             progressBarCargo.Value = (int)((double)trackBarCargo.Value / (double)trackBarCargo.Maximum * 100.0);
             UpdateTotal();
@@ -1950,7 +1950,7 @@ namespace RALROTIX
         private void trackBarBags_Scroll(object sender, EventArgs e)
         {
             bagsWeight = trackBarBags.Value;
-            valuePaxWeight.Text = FormatMass(bagsWeight);
+            valueCarryonWeight.Text = FormatMass(bagsWeight);
 
             progressBarBags.Value = (int)((double)trackBarBags.Value / (double)trackBarBags.Maximum * 100.0);
             UpdateTotal();
@@ -2045,9 +2045,9 @@ namespace RALROTIX
             bagsWeight = trackBarBags.Value;
 
             valueFuelWeight.Text = FormatMass(fuelWeight);
-            valueCargoWeight.Text = FormatMass(paxWeight);
-            valueCarryonWeight.Text = FormatMass(cargoWeight);
-            valuePaxWeight.Text = FormatMass(bagsWeight);
+            valuePaxWeight.Text = FormatMass(paxWeight);
+            valueCargoWeight.Text = FormatMass(cargoWeight);
+            valueCarryonWeight.Text = FormatMass(bagsWeight);
 
             progressBarFuel.Value = (int)((double)trackBarFuel.Value / (double)trackBarFuel.Maximum * 100.0);
             labelFuel.Text = @"Fuel (" + trackBarFuel.Value.ToString();

@@ -8,7 +8,7 @@ namespace RALROTIX.Tests
 {
     public class PlanningTests : System.IDisposable
     {
-        static readonly string[] Masses = { "valueOEW", "valueFuelWeight", "valueCargoWeight", "valueCarryonWeight", "valuePaxWeight", "valueZFW", "valueMaxZFW" };
+        static readonly string[] Masses = { "valueOEW", "valueFuelWeight", "valuePaxWeight", "valueCargoWeight", "valueCarryonWeight", "valueZFW", "valueMaxZFW" };
         readonly Sim sim = new Sim();
         MainForm form;
 
@@ -56,7 +56,7 @@ namespace RALROTIX.Tests
                 // Fuel 210 * (3 + i) + 17 lbs comes back as whole 210-lb steps.
                 Assert.Equal(new[] { 3 + i, 20 + i, 1000 + i, 500 + i }, new[] { "Fuel", "Pax", "Cargo", "Bags" }.Select(b => Bar(b).Value));
                 Assert.Equal((210 * (3 + i)).ToString(), form.Text("valueFuelWeight"));
-                Assert.Equal((1000 + i).ToString(), form.Text("valueCarryonWeight"));
+                Assert.Equal((1000 + i).ToString(), form.Text("valueCargoWeight"));
             }
         }
 
@@ -65,8 +65,8 @@ namespace RALROTIX.Tests
         {
             form = UI.Open();
 
-            foreach (var (value, name) in new[] { ("valueFuelWeight", "Fuel Mass:"), ("valueCargoWeight", "Pax Mass:"),
-                                                  ("valueCarryonWeight", "Cargo Mass:"), ("valuePaxWeight", "Carryon:") })
+            foreach (var (value, name) in new[] { ("valueFuelWeight", "Fuel Mass:"), ("valuePaxWeight", "Pax Mass:"),
+                                                  ("valueCargoWeight", "Cargo Mass:"), ("valueCarryonWeight", "Carryon:") })
             {
                 Control shown = form.Get<Control>(value);
                 Assert.Equal(name, form.Controls.OfType<Label>().Single(l => l != shown && l.Top == shown.Top).Text);

@@ -26,7 +26,7 @@ namespace RALROTIX.Tests
                     return;
                 timer.Stop();
                 liveries = form.Get<ListBox>("listBoxLiveries").Items.Cast<string>().ToArray();
-                values = new[] { "valueOEW", "valueFuelWeight", "valueCargoWeight", "valueCarryonWeight", "valuePaxWeight", "valueZFW", "valueMaxZFW" }
+                values = new[] { "valueOEW", "valueFuelWeight", "valuePaxWeight", "valueCargoWeight", "valueCarryonWeight", "valueZFW", "valueMaxZFW" }
                     .Select(c => form.Text(c)).ToArray();
                 maxima = new[] { "trackBarFuel", "trackBarPax", "trackBarCargo", "trackBarBags" }
                     .Select(t => form.Get<TrackBar>(t).Maximum).ToArray();
