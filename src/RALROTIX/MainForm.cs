@@ -75,7 +75,7 @@ namespace RALROTIX
         private System.Windows.Forms.Label labelUsableFuel;
         private System.Windows.Forms.Panel panelLine1;
         private System.Windows.Forms.Label labelWFWarning;
-        private System.Windows.Forms.Label label19;
+        private System.Windows.Forms.Label labelMassHeading;
         private System.Windows.Forms.Button buttonFSVersion;
         private System.Windows.Forms.Label labelModel;
         private System.Windows.Forms.ComboBox comboBoxModel;
@@ -87,7 +87,7 @@ namespace RALROTIX
         private System.Windows.Forms.RadioButton radioButtonForward;
         private System.Windows.Forms.RadioButton radioButtonReverse;
         private System.Windows.Forms.Label label5;
-        private System.Windows.Forms.Label labelRegistrationWarning;
+        private System.Windows.Forms.Label labelModelSelection;
         private System.Windows.Forms.Button buttonFuelEditor;
         private System.Windows.Forms.Label label2;
         private System.Windows.Forms.ComboBox comboBoxMassUnits;
@@ -223,7 +223,7 @@ namespace RALROTIX
             this.labelUsableFuel = new System.Windows.Forms.Label();
             this.panelLine1 = new System.Windows.Forms.Panel();
             this.labelWFWarning = new System.Windows.Forms.Label();
-            this.label19 = new System.Windows.Forms.Label();
+            this.labelMassHeading = new System.Windows.Forms.Label();
             this.buttonFSVersion = new System.Windows.Forms.Button();
             this.labelModel = new System.Windows.Forms.Label();
             this.comboBoxModel = new System.Windows.Forms.ComboBox();
@@ -235,7 +235,7 @@ namespace RALROTIX
             this.radioButtonForward = new System.Windows.Forms.RadioButton();
             this.radioButtonReverse = new System.Windows.Forms.RadioButton();
             this.label5 = new System.Windows.Forms.Label();
-            this.labelRegistrationWarning = new System.Windows.Forms.Label();
+            this.labelModelSelection = new System.Windows.Forms.Label();
             this.buttonFuelEditor = new System.Windows.Forms.Button();
             this.label2 = new System.Windows.Forms.Label();
             this.comboBoxMassUnits = new System.Windows.Forms.ComboBox();
@@ -614,15 +614,15 @@ namespace RALROTIX
             this.labelWFWarning.TabIndex = 32;
             this.labelWFWarning.Text = "Above Max ZFW! Payload Only";
             // 
-            // label19
+            // labelMassHeading
             // 
-            this.label19.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.label19.Location = new System.Drawing.Point(759, 321);
-            this.label19.Name = "label19";
-            this.label19.Size = new System.Drawing.Size(63, 13);
-            this.label19.TabIndex = 33;
-            this.label19.Text = "Mass (Lbs)";
-            this.label19.TextAlign = System.Drawing.ContentAlignment.TopRight;
+            this.labelMassHeading.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.labelMassHeading.Location = new System.Drawing.Point(759, 321);
+            this.labelMassHeading.Name = "labelMassHeading";
+            this.labelMassHeading.Size = new System.Drawing.Size(63, 13);
+            this.labelMassHeading.TabIndex = 33;
+            this.labelMassHeading.Text = "Mass (Lbs)";
+            this.labelMassHeading.TextAlign = System.Drawing.ContentAlignment.TopRight;
             // 
             // buttonFSVersion
             // 
@@ -746,15 +746,15 @@ namespace RALROTIX
             this.label5.TabIndex = 21;
             this.label5.Text = "Payload Units";
             // 
-            // labelRegistrationWarning
+            // labelModelSelection
             // 
-            this.labelRegistrationWarning.AutoSize = true;
-            this.labelRegistrationWarning.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-            this.labelRegistrationWarning.Location = new System.Drawing.Point(12, 120);
-            this.labelRegistrationWarning.Name = "labelRegistrationWarning";
-            this.labelRegistrationWarning.Size = new System.Drawing.Size(94, 13);
-            this.labelRegistrationWarning.TabIndex = 17;
-            this.labelRegistrationWarning.Text = "Model Selection";
+            this.labelModelSelection.AutoSize = true;
+            this.labelModelSelection.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+            this.labelModelSelection.Location = new System.Drawing.Point(12, 120);
+            this.labelModelSelection.Name = "labelModelSelection";
+            this.labelModelSelection.Size = new System.Drawing.Size(94, 13);
+            this.labelModelSelection.TabIndex = 17;
+            this.labelModelSelection.Text = "Model Selection";
             // 
             // buttonFuelEditor
             // 
@@ -821,7 +821,7 @@ namespace RALROTIX
             this.Controls.Add(this.pictureBoxThumbnail);
             this.Controls.Add(this.valueMaxZFW);
             this.Controls.Add(this.valueZFW);
-            this.Controls.Add(this.label19);
+            this.Controls.Add(this.labelMassHeading);
             this.Controls.Add(this.labelWFWarning);
             this.Controls.Add(this.panelLine1);
             this.Controls.Add(this.valueUsableFuel);
@@ -846,7 +846,7 @@ namespace RALROTIX
             this.Controls.Add(this.buttonRandom);
             this.Controls.Add(this.buttonAll);
             this.Controls.Add(this.buttonFuelEditor);
-            this.Controls.Add(this.labelRegistrationWarning);
+            this.Controls.Add(this.labelModelSelection);
             this.Controls.Add(this.label5);
             this.Controls.Add(this.radioButtonReverse);
             this.Controls.Add(this.radioButtonForward);
@@ -2128,11 +2128,11 @@ namespace RALROTIX
 
             if (units == Units.KG)
             {
-                label19.Text = "Mass (Kg)";
+                labelMassHeading.Text = "Mass (Kg)";
             }
             else
             {
-                label19.Text = "Mass (Lbs)";
+                labelMassHeading.Text = "Mass (Lbs)";
             }
 
             // Every displayed mass is reformatted in the new unit; the stored fields stay in

@@ -149,7 +149,7 @@ namespace RALROTIX.Tests
 
             form.Get<ComboBox>("comboBoxMassUnits").SelectedIndex = 1;
 
-            Assert.Equal("Mass (Kg)", form.Text("label19"));
+            Assert.Equal("Mass (Kg)", form.Text("labelMassHeading"));
             Assert.Equal(new[] { "7407", "286", "1906", "454", "227", "10281", "14074" }, Shown);
             UI.Answering(DialogResult.OK, () => form.Call("buttonSaveDefaults_Click"));
             IniFile data = new IniFile(Path.Combine(sim.Fs9, "QW_Dispatch_RJ70", "data.ini"));
@@ -158,7 +158,7 @@ namespace RALROTIX.Tests
 
             form.Get<ComboBox>("comboBoxMassUnits").SelectedIndex = 0;
 
-            Assert.Equal("Mass (Lbs)", form.Text("label19"));
+            Assert.Equal("Mass (Lbs)", form.Text("labelMassHeading"));
             Assert.Equal(new[] { "16317", "630", "4200", "1000", "500", "22647", "31000" }, Shown);
         }
 
