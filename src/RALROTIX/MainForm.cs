@@ -1230,18 +1230,18 @@ namespace RALROTIX
                 zip.ExtractSelectedEntries(@"*.ini", "", tf);
 
                 // Read in the metadata.
-                IniFile QwlIni = new IniFile(tf + @"Registration.ini");
+                IniFile ini = new IniFile(tf + @"Registration.ini");
                 // Keys missing from Registration.ini read as empty strings.
                 RepaintInfo ri = new RepaintInfo();
-                ri.texture = QwlIni.GetStringValue("general", "texture", "");
-                ri.atc_id = QwlIni.GetStringValue("general", "atc_id", "");
-                ri.atc_airline = QwlIni.GetStringValue("general", "atc_airline", "");
-                ri.destination = QwlIni.GetStringValue("general", "destination", "");
-                ri.atc_parking_types = QwlIni.GetStringValue("general", "atc_parking_types", "");
-                ri.atc_parking_codes = QwlIni.GetStringValue("general", "atc_parking_codes", "");
-                ri.title = QwlIni.GetStringValue("general", "title", "");
-                ri.model = QwlIni.GetStringValue("general", "model", "");
-                ri.ui_variation = QwlIni.GetStringValue("general", "ui_variation", "");
+                ri.texture = ini.GetStringValue("general", "texture", "");
+                ri.atc_id = ini.GetStringValue("general", "atc_id", "");
+                ri.atc_airline = ini.GetStringValue("general", "atc_airline", "");
+                ri.destination = ini.GetStringValue("general", "destination", "");
+                ri.atc_parking_types = ini.GetStringValue("general", "atc_parking_types", "");
+                ri.atc_parking_codes = ini.GetStringValue("general", "atc_parking_codes", "");
+                ri.title = ini.GetStringValue("general", "title", "");
+                ri.model = ini.GetStringValue("general", "model", "");
+                ri.ui_variation = ini.GetStringValue("general", "ui_variation", "");
 
                 // See if the destination folder exists and whether or not the destination is a valid livery.
                 Models m = GetModelFromFolder(ri.destination);
@@ -1297,9 +1297,9 @@ namespace RALROTIX
                 zip.ExtractAll(fp);
 
                 // Open aircraft.cfg to see where we can install
-                QwlIni = new IniFile(modelFolder + @"aircraft.cfg");
+                ini = new IniFile(modelFolder + @"aircraft.cfg");
                 // Takes the lowest unused index, so gaps left in aircraft.cfg are reused.
-                int instindex = FindFreeIndex(QwlIni);
+                int instindex = FindFreeIndex(ini);
                 if (instindex == -1)
                 {
                     MessageBox.Show(@"You have the maximum number of liveries installed (99).", @"Installation Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -1311,61 +1311,61 @@ namespace RALROTIX
                 string s = @"fltsim." + instindex.ToString();
 
                 // Update the aircraft.cfg
-                QwlIni.SetValue(s, "title", ri.title);
-                QwlIni.SetValue(s, "sim", GetSimName(model));
-                QwlIni.SetValue(s, "model", GetModelName(model));
+                ini.SetValue(s, "title", ri.title);
+                ini.SetValue(s, "sim", GetSimName(model));
+                ini.SetValue(s, "model", GetModelName(model));
                 // Writes the thrust flags that match the radio choice at the time of install.
-                QwlIni.SetValue(s, "reversable_thrust", GetReversableThrust(model, radioButtonForward.Checked));
-                QwlIni.SetValue(s, "model_path", "");
-                QwlIni.SetValue(s, "texture", ri.texture);
-                QwlIni.SetValue(s, "description", "");
-                QwlIni.SetValue(s, "visual_damage", "1");
+                ini.SetValue(s, "reversable_thrust", GetReversableThrust(model, radioButtonForward.Checked));
+                ini.SetValue(s, "model_path", "");
+                ini.SetValue(s, "texture", ri.texture);
+                ini.SetValue(s, "description", "");
+                ini.SetValue(s, "visual_damage", "1");
 
-                QwlIni.SetValue(s, "reviewerETA", GetModelDescription(model));
+                ini.SetValue(s, "reviewerETA", GetModelDescription(model));
 
-                QwlIni.SetValue(s, "ui_variation", ri.ui_variation);
-                QwlIni.SetValue(s, "ui_create", "false");
+                ini.SetValue(s, "ui_variation", ri.ui_variation);
+                ini.SetValue(s, "ui_create", "false");
 
-                QwlIni.SetValue(s, "atc_id", ri.atc_id);
-                QwlIni.SetValue(s, "atc_airline", ri.atc_airline);
-                QwlIni.SetValue(s, "atc_flight_number", "[user_ins add]");
-                QwlIni.SetValue(s, "atc_heavy", "1");
-                QwlIni.SetValue(s, "atc_model", "C146");
+                ini.SetValue(s, "atc_id", ri.atc_id);
+                ini.SetValue(s, "atc_airline", ri.atc_airline);
+                ini.SetValue(s, "atc_flight_number", "[user_ins add]");
+                ini.SetValue(s, "atc_heavy", "1");
+                ini.SetValue(s, "atc_model", "C146");
 
-                QwlIni.SetValue(s, "atc_parking_codes", ri.atc_parking_codes);
-                QwlIni.SetValue(s, "atc_parking_types", ri.atc_parking_types);
+                ini.SetValue(s, "atc_parking_codes", ri.atc_parking_codes);
+                ini.SetValue(s, "atc_parking_types", ri.atc_parking_types);
 
-                QwlIni.SetValue(s, "qwf_imported_from", "[user_ins add]");
-                QwlIni.SetValue(s, "qwf_imported_datetime_utc", "[user_ins add]");
+                ini.SetValue(s, "qwf_imported_from", "[user_ins add]");
+                ini.SetValue(s, "qwf_imported_datetime_utc", "[user_ins add]");
 
-                String QwlTmp = "Last Updated by PELTENOR Dispatch";
+                String importInfo = "Last Updated by PELTENOR Dispatch";
 
                 // Builds the import note from m, which equals model after the model check above.
                 switch (m)
                 {
                     case Models.RJ70:
-                        QwlTmp += " for RJ70";
+                        importInfo += " for RJ70";
                         break;
                     case Models.RJ85:
-                        QwlTmp += " for RJ85";
+                        importInfo += " for RJ85";
                         break;
                     case Models.RJ100:
-                        QwlTmp += " for RJ100";
+                        importInfo += " for RJ100";
                         break;
                     case Models.BAe100:
-                        QwlTmp += " for BAe 146-100";
+                        importInfo += " for BAe 146-100";
                         break;
                     case Models.BAe200:
-                        QwlTmp += " for BAe 146-200";
+                        importInfo += " for BAe 146-200";
                         break;
                     default:
-                        QwlTmp += " for BAe 146-300";
+                        importInfo += " for BAe 146-300";
                         break;
                 }
 
                 // Puts the note in front of any value already in the section; for a freshly chosen
                 // index that value is normally empty.
-                QwlIni.SetValue(s, "qwf_import_info", QwlTmp + QwlIni.GetStringValue(s, "qwf_import_info", ""));
+                ini.SetValue(s, "qwf_import_info", importInfo + ini.GetStringValue(s, "qwf_import_info", ""));
 
                 // clean up
                 if (System.IO.Directory.Exists(tf))
@@ -1440,10 +1440,10 @@ namespace RALROTIX
 
                 string section = @"fltsim." + index.ToString();
 
-                IniFile QwlIni = new IniFile(modelFolder + @"aircraft.cfg");
+                IniFile ini = new IniFile(modelFolder + @"aircraft.cfg");
                 // The thumbnail path is modelFolder\<texture>\thumbnail.jpg, the folder that
                 // InstallLiveryPackage extracts to, with the texture read from that section.
-                string thumbnail = Path.Combine(modelFolder, QwlIni.GetStringValue(section, "texture", "") + Path.DirectorySeparatorChar + @"thumbnail.jpg");
+                string thumbnail = Path.Combine(modelFolder, ini.GetStringValue(section, "texture", "") + Path.DirectorySeparatorChar + @"thumbnail.jpg");
 
                 if (System.IO.File.Exists(thumbnail))
                 {
@@ -1490,10 +1490,10 @@ namespace RALROTIX
             {
                 try
                 {
-                    IniFile QwlIni = new IniFile(modelFolder + @"aircraft.cfg");
+                    IniFile ini = new IniFile(modelFolder + @"aircraft.cfg");
 
                     // Same location the thumbnail is read from: modelFolder\<texture>.
-                    string folder = Path.Combine(modelFolder, QwlIni.GetStringValue(section, "texture", ""));
+                    string folder = Path.Combine(modelFolder, ini.GetStringValue(section, "texture", ""));
 
                     // When the folder is already gone, only the section is removed.
                     if (System.IO.Directory.Exists(folder))
@@ -1503,10 +1503,10 @@ namespace RALROTIX
 
                     // Uses the same null key and value call that RenumberEntries applies to each
                     // section before rewriting it.
-                    QwlIni.SetValue(@"fltsim." + index.ToString(), null, null);
+                    ini.SetValue(@"fltsim." + index.ToString(), null, null);
 
                     // Renumbering before LoadLiveries means the list shows the compacted file.
-                    RenumberEntries(QwlIni);
+                    RenumberEntries(ini);
 
                     LoadLiveries();
 
