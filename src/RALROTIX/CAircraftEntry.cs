@@ -6,8 +6,6 @@
  * keys, which get fixed defaults that a later write then stores in the file.
  */
 using System;
-using System.Windows.Forms;
-using Ionic.Zip;
 using IniFiles;
 
 namespace RALROTIX {
