@@ -932,8 +932,7 @@ namespace RALROTIX
 
             RegistryKey rk;
 
-            rk = Registry.LocalMachine;
-            rk = rk.OpenSubKey(@"SOFTWARE\Aerosoft\Fslabs\Airbus_Systems\BAe_146_AI", false);
+            rk = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Aerosoft\Fslabs\Airbus_Systems\BAe_146_AI", false);
             if (rk != null)
             {
                 fs9SimPath = (string)rk.GetValue("sim_folder_path");
@@ -946,8 +945,7 @@ namespace RALROTIX
             }
 
 
-            rk = Registry.CurrentUser;
-            rk = rk.OpenSubKey(@"Software\FSLabs\Airbus_Systems\BAe_146", false);
+            rk = Registry.CurrentUser.OpenSubKey(@"Software\FSLabs\Airbus_Systems\BAe_146", false);
             if (rk != null)
             {
                 fsxSimPath = (string)rk.GetValue("SimPath");
@@ -994,7 +992,7 @@ namespace RALROTIX
 
             // Enabled only when both installs were found; with a single install there is nothing
             // to switch to.
-            buttonFSVersion.Enabled = ((fsx == false) || (fs9 == false)) ? false : true;
+            buttonFSVersion.Enabled = fsx && fs9;
             // Moving the index from its initial -1 to 0 fires comboBoxModel_SelectedIndexChanged,
             // which fills modelFolder and the livery list. LoadEngineOption must follow because it
             // reads scasim.cfg from modelFolder.
@@ -1039,13 +1037,13 @@ namespace RALROTIX
             fsVersion = version;
             if (fsVersion == FSVersion.FS9)
             {
-                airplanesFolder = @"" + fs9SimPath + @"SimObjects\Airplanes\FStoDes_BAE_146-300" + Path.DirectorySeparatorChar;
+                airplanesFolder = fs9SimPath + @"SimObjects\Airplanes\FStoDes_BAE_146-300" + Path.DirectorySeparatorChar;
                 return;
             }
 
             if (fsVersion == FSVersion.FSX)
             {
-                airplanesFolder = @"" + fsxSimPath + @"SimObjects\Airplanes\FStoDes_BAE_146-300" + Path.DirectorySeparatorChar + @"SimObjects" + Path.DirectorySeparatorChar;
+                airplanesFolder = fsxSimPath + @"SimObjects\Airplanes\FStoDes_BAE_146-300" + Path.DirectorySeparatorChar + @"SimObjects" + Path.DirectorySeparatorChar;
             }
         }
 
